@@ -1792,7 +1792,7 @@ public class GameMaster : MonoBehaviour
     /// </summary>
     /// <param name="num"></param>
     /// <returns></returns>
-    protected NumberController CreatePlayer(int num, int plusNum, SquareController sc, bool onBoard)
+    protected NumberController CreatePlayer(int num, int plusNum, SquareController sc, bool onBoard = true)
     {
         GameObject obj = Instantiate(number);
         // Scale 1 here is the board scale; the next-area spawns use 3.
@@ -1816,7 +1816,7 @@ public class GameMaster : MonoBehaviour
     /// </summary>
     /// <param name="num"></param>
     /// <returns></returns>
-    protected NumberController CreateEnemy(int num, int plusNum, SquareController sc, bool onBoard)
+    protected NumberController CreateEnemy(int num, int plusNum, SquareController sc, bool onBoard = true)
     {
         GameObject obj = Instantiate(enemyNumber);
         obj.transform.localScale = Vector2.one;
