@@ -295,8 +295,8 @@ public static class Scenes
         gm.bonusObj = UI("Bonus", finish.transform);
         gm.bonusText = Label("BonusText", gm.bonusObj.transform);
         Transform buttons = UI("Buttons", finish.transform).transform;
-        Button share = ButtonNode("ShareButton", buttons, null, typeof(ShareManager));
-        share.onClick.AddListener(() => share.GetComponent<ShareManager>().PushShare(buttons.gameObject));
+        ShareManager share = finish.AddComponent<ShareManager>();
+        ButtonNode("ShareButton", buttons, () => share.PushShare(buttons.gameObject));
         Button toTitle = ButtonNode("TitleButton", buttons, null, typeof(LoadScene));
         toTitle.GetComponent<LoadScene>().sceneName = "title";
         toTitle.GetComponent<LoadScene>().loadingObj = loading;

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -28,19 +30,23 @@ public sealed class App : IDisposable
         Console.SetOut(output);
     }
 
-    // The engine's objects gone and the game's static fields back to their first values.
+    static Dictionary<FieldInfo, object> firstValues;
+
+    // The engine's objects gone and the game's static fields back to the values they started with
+    // (a list anew).
     static void Fresh()
     {
         Engine.Reset();
-        Type[] sdk = { typeof(GoogleMobileAdManager), typeof(RakutenReward), typeof(UniLocalNotification) };
-        foreach (Type t in typeof(GameMaster).Assembly.GetTypes().Concat(sdk))
+        if (firstValues == null)
         {
-            if (t.IsGenericTypeDefinition) continue;
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            }
-            t.TypeInitializer?.Invoke(null, null);
+            Type[] sdk = { typeof(GoogleMobileAdManager), typeof(RakutenReward), typeof(UniLocalNotification) };
+            firstValues = typeof(GameMaster).Assembly.GetTypes().Concat(sdk).Where(t => !t.IsGenericTypeDefinition)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+        }
+        foreach (KeyValuePair<FieldInfo, object> first in firstValues)
+        {
+            first.Key.SetValue(null, first.Value is IList list ? Activator.CreateInstance(list.GetType()) : first.Value);
         }
     }
 
