@@ -148,7 +148,7 @@ public static class Commands
         return Paths().FirstOrDefault(p => p.Key == path).Value;
     }
 
-    /// <summary>The scene, its active texts, pictures and buttons, and in a game the board.</summary>
+    /// <summary>The scene, its active texts, pictures and buttons, the music, and in a game the board.</summary>
     public static string Show()
     {
         StringBuilder sb = new StringBuilder();
@@ -163,6 +163,8 @@ public static class Commands
             if (image != null && image.sprite != null) sb.AppendLine("image " + p.Key + ": " + image.sprite.name);
             if (button != null) sb.AppendLine("button " + p.Key + (button.interactable ? string.Empty : " (not interactable)"));
         }
+        BgmController bgm = UnityEngine.Object.FindObjectOfType<BgmController>();
+        if (bgm != null) sb.AppendLine("music: " + bgm.GetName() + (bgm.audioS.isPlaying ? string.Empty : " (stopped)"));
         GameMaster gm = UnityEngine.Object.FindObjectOfType<GameMaster>();
         if (gm != null) AppendBoard(sb, gm);
         return sb.ToString();

@@ -2,11 +2,13 @@ using UnityEngine;
 
 /// <summary>
 /// The back key's action in a game: shows the pause panel and stops play, or hides it and play goes
-/// on.
+/// on as it was before the pause.
 /// </summary>
 public class PauseController : MonoBehaviour {
 
 	public GameObject pausePanel;
+
+	private bool wasPlaying;
 
 	void Start () {
 		FindObjectOfType<MainController> ().escapeEvent = Pause;
@@ -14,8 +16,14 @@ public class PauseController : MonoBehaviour {
 
 	public void Pause()
 	{
-		bool pause = !pausePanel.activeSelf;
-		pausePanel.SetActive (pause);
-		FindObjectOfType<GameMaster> ().isPlaying = !pause;
+		GameMaster gm = FindObjectOfType<GameMaster> ();
+		if (!pausePanel.activeSelf) {
+			wasPlaying = gm.isPlaying;
+			gm.isPlaying = false;
+			pausePanel.SetActive (true);
+		} else {
+			gm.isPlaying = wasPlaying;
+			pausePanel.SetActive (false);
+		}
 	}
 }
