@@ -26,10 +26,9 @@ namespace UnityEngine
         static readonly Dictionary<Type, int> orders = new Dictionary<Type, int>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static SceneEntry activeScene;
-        static int loadCount, building, assets;
+        static int loadCount, building, assets, frameCount;
 
         public static bool quitRequested { get; internal set; }
-        public static int frameCount { get; private set; }
         internal static Scene ActiveScene { get { return activeScene == null ? new Scene() : new Scene(activeScene.name, activeScene.buildIndex, loadCount); } }
 
         /// <summary>Back to a fresh app: no objects, scenes, loads or time.</summary>
@@ -373,7 +372,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     object value = f.GetValue(from);
                     if (f.IsInitOnly || !CopyValue(ref value, map)) continue;
                     f.SetValue(to, value);
