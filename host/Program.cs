@@ -170,7 +170,8 @@ public static class Commands
         return sb.ToString();
     }
 
-    static string Piece(NumberController n)
+    /// <summary>A square as `show` prints it: P3, E2+1, or '.' when empty.</summary>
+    public static string Piece(NumberController n)
     {
         if (n == null) return ".";
         string piece = (n.PlayerSide == NumberController.PLAYER_SIDE.PLAYER ? "P" : "E") + n.GetBaseNumber();

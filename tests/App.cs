@@ -78,6 +78,10 @@ public sealed class App : IDisposable
 
     public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
+    public static bool Active(string path) { return Commands.Find(path).activeInHierarchy; }
+
+    public static string Text(string path) { return Commands.Find(path).GetComponent<UnityEngine.UI.Text>().text; }
+
     public string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
 
     public void Dispose()

@@ -32,8 +32,6 @@ public class FeatureTests
         Assert.Equal("main", app.Scene);
     }
 
-    static bool Active(string path) { return Commands.Find(path).activeInHierarchy; }
-
     [Fact]
     public void ShareSendsTheScoreAndBringsTheBannerBack()
     {
@@ -46,7 +44,7 @@ public class FeatureTests
             Assert.Contains("[ads] banner hidden", output);
             Assert.Contains("[share] text: 'Specter War'\\nScore:1234\\n", output);
             Assert.True(App.Find<GoogleMobileAdManager>().bannerShown);
-            Assert.True(Active("Canvas/FinishPanel/Buttons"));
+            Assert.True(App.Active("Canvas/FinishPanel/Buttons"));
         }
     }
 
@@ -57,7 +55,7 @@ public class FeatureTests
         {
             StartGame(app);
             app.Do("back", "click Canvas/PausePanel/HelpButton", "wait 1");
-            Assert.True(Active("Canvas/RefreshPanel"));
+            Assert.True(App.Active("Canvas/RefreshPanel"));
             Assert.Equal("This game will be reset. And move to the tutorial screen. Is it OK ?", Commands.Find("Canvas/RefreshPanel/Message").GetComponent<Text>().text);
             Assert.Equal("main", app.Scene);
             Assert.True(PlayerPrefs.HasKey("Save"));
@@ -75,9 +73,9 @@ public class FeatureTests
         {
             StartGame(app);
             app.Do("back", "click Canvas/PausePanel/HomeButton", "wait 1");
-            Assert.True(Active("Canvas/RefreshPanel"));
+            Assert.True(App.Active("Canvas/RefreshPanel"));
             app.Do("click Canvas/RefreshPanel/CancelButton", "wait 1");
-            Assert.False(Active("Canvas/RefreshPanel"));
+            Assert.False(App.Active("Canvas/RefreshPanel"));
             Assert.Equal("main", app.Scene);
             Assert.True(PlayerPrefs.HasKey("Save"));
             app.Output();
@@ -117,13 +115,13 @@ public class FeatureTests
 
             app.Restart();
             app.Do("click Canvas/StartButton", "wait 1", "back");
-            Assert.True(Active("Canvas/PausePanel"));
+            Assert.True(App.Active("Canvas/PausePanel"));
             Assert.False(App.Find<GameMaster>().isPlaying);
             app.Do("click Canvas/PausePanel/ResumeButton", "click Canvas/ItemButton");
-            Assert.True(Active("Canvas/ItemPanel"));
+            Assert.True(App.Active("Canvas/ItemPanel"));
             app.Do("back");
-            Assert.False(Active("Canvas/ItemPanel"));
-            Assert.False(Active("Canvas/PausePanel"));
+            Assert.False(App.Active("Canvas/ItemPanel"));
+            Assert.False(App.Active("Canvas/PausePanel"));
             Assert.True(App.Find<GameMaster>().isPlaying);
 
             app.Do("pause");
@@ -142,14 +140,14 @@ public class FeatureTests
             RakutenReward.GetInstance().unclaimedCount = 150;
             app.Boot();
             Text badge = Commands.Find("Canvas/PortalButton/Badge/BadgeText").GetComponent<Text>();
-            Assert.True(Active("Canvas/PortalButton/Badge"));
+            Assert.True(App.Active("Canvas/PortalButton/Badge"));
             Assert.Equal("99+", badge.text);
             RakutenReward.GetInstance().unclaimedCount = 7;
             app.Do("wait 0.5");
             Assert.Equal("7", badge.text);
             RakutenReward.GetInstance().unclaimedCount = 0;
             app.Do("wait 0.5");
-            Assert.False(Active("Canvas/PortalButton/Badge"));
+            Assert.False(App.Active("Canvas/PortalButton/Badge"));
 
             RakutenReward.GetInstance().unclaimedCount = 3;
             app.Output();

@@ -17,20 +17,20 @@ public class PlayTests
         {
             app.Boot();
             Assert.Equal("tutorial", app.Scene);
-            Assert.Equal("Tutorial", Text("Canvas/TutorialMessage"));
+            Assert.Equal("Tutorial", App.Text("Canvas/TutorialMessage"));
             app.Do("tap");
-            Assert.Equal("Flick to the right", Text("Canvas/TutorialMessage"));
+            Assert.Equal("Flick to the right", App.Text("Canvas/TutorialMessage"));
             string[] board = Rows();
             app.Do("swipe left", "tap");
             Assert.Equal(board, Rows());
-            Assert.Equal("Flick to the right", Text("Canvas/TutorialMessage"));
+            Assert.Equal("Flick to the right", App.Text("Canvas/TutorialMessage"));
 
             app.Do("swipe right");
-            Assert.Equal("Flick all the cards will move", Text("Canvas/TutorialMessage"));
+            Assert.Equal("Flick all the cards will move", App.Text("Canvas/TutorialMessage"));
             Assert.NotEqual(board, Rows());
             app.Do("tap", "tap", "swipe right", "tap", "tap", "swipe right", "tap", "swipe down", "tap", "swipe right",
                 "tap", "tap", "swipe right", "tap", "tap", "swipe left", "tap", "tap");
-            Assert.Equal("That concludes the tutorial. \nWell then let's do it right away", Text("Canvas/TutorialMessage"));
+            Assert.Equal("That concludes the tutorial. \nWell then let's do it right away", App.Text("Canvas/TutorialMessage"));
             Assert.False(PlayerPrefs.HasKey("Tutorial"));
             app.Do("tap", "wait 1");
             Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
@@ -68,7 +68,7 @@ public class PlayTests
             Assert.NotSame(waiting, gm.nextArea.GetNumber());
             Assert.Equal(1, gm.GetTurnCount());
             Assert.Equal(3 * 3 + 1 * 10 + 1, gm.GetScore());
-            Assert.Equal("20", Text("Canvas/Score"));
+            Assert.Equal("20", App.Text("Canvas/Score"));
             Assert.Equal(GameMaster.MODE.NIGHT, gm.GetMode());
 
             // At night the enemies (+1) knock out allies, which cannot merge; one night turn, then day.
@@ -77,8 +77,8 @@ public class PlayTests
             app.Do("swipe down");
             Assert.Same(enemy, gm.GetSquares()[3, 2].GetNumber());
             Assert.DoesNotContain(ally, gm.GetNumbers(NumberController.PLAYER_SIDE.PLAYER));
-            Assert.Equal("P3", Piece(gm.GetSquares()[4, 1].GetNumber()));
-            Assert.Equal("P3", Piece(gm.GetSquares()[4, 0].GetNumber()));
+            Assert.Equal("P3", Commands.Piece(gm.GetSquares()[4, 1].GetNumber()));
+            Assert.Equal("P3", Commands.Piece(gm.GetSquares()[4, 0].GetNumber()));
             Assert.Equal(21, gm.GetScore());
             Assert.Equal(GameMaster.MODE.NORMAL, gm.GetMode());
             Assert.Equal(0, enemy.GetPlusNumber());
@@ -131,18 +131,18 @@ public class PlayTests
             Assert.Equal(51, last.score);
 
             string[] board = Rows();
-            string next = Piece(gm.nextArea.GetNumber());
-            string night = Text("Canvas/NightCount");
+            string next = Commands.Piece(gm.nextArea.GetNumber());
+            string night = App.Text("Canvas/NightCount");
             app.Restart();
             gm = App.Find<GameMaster>();
             Assert.Equal("main", app.Scene);
             Assert.Equal(board, Rows());
-            Assert.Equal(next, Piece(gm.nextArea.GetNumber()));
+            Assert.Equal(next, Commands.Piece(gm.nextArea.GetNumber()));
             Assert.Equal(51, gm.GetScore());
-            Assert.Equal("51", Text("Canvas/Score"));
+            Assert.Equal("51", App.Text("Canvas/Score"));
             Assert.Equal(1, gm.GetTurnCount());
             Assert.Equal(GameMaster.MODE.NIGHT, gm.GetMode());
-            Assert.Equal(night, Text("Canvas/NightCount"));
+            Assert.Equal(night, App.Text("Canvas/NightCount"));
         }
     }
 
@@ -206,25 +206,25 @@ public class PlayTests
             app.Do("click Canvas/ItemPanel/CloseButton");
 
             // Sun: day one turn longer.
-            Assert.Equal("3", Text("Canvas/NightCount"));
+            Assert.Equal("3", App.Text("Canvas/NightCount"));
             Use(app, Row + "#2", "Sun marker");
-            Assert.Equal("4", Text("Canvas/NightCount"));
+            Assert.Equal("4", App.Text("Canvas/NightCount"));
 
             // Crystal: the best fallen ally waits next.
             Use(app, Row + "#2", "Crystal marker");
-            Assert.Equal("P3", Piece(gm.nextArea.GetNumber()));
+            Assert.Equal("P3", Commands.Piece(gm.nextArea.GetNumber()));
             string[] before = Rows();
 
             app.Do("swipe right");
             Assert.Equal(4, gm.GetTurnCount());
             Assert.DoesNotContain(gm.GetNumbers(NumberController.PLAYER_SIDE.PLAYER), n => n.GetPlusNumber() != 0);
-            Assert.Equal("3", Text("Canvas/NightCount"));
+            Assert.Equal("3", App.Text("Canvas/NightCount"));
 
             // Time marker: one turn back.
             Use(app, Row + "#2", "Time marker");
             Assert.Equal(before, Rows());
             Assert.Equal(3, gm.GetTurnCount());
-            Assert.Equal("P3", Piece(gm.nextArea.GetNumber()));
+            Assert.Equal("P3", Commands.Piece(gm.nextArea.GetNumber()));
             Assert.Equal(new[] { 1, 0, 0, 0 }, new[] { 2, 0, 3, 1 }.Select(id => items.inventory.GetItemCount(items.GetItem(id))));
         }
     }
@@ -249,7 +249,7 @@ public class PlayTests
             for (int i = 0; i < 5; i++) Use(app, Row, "Sun marker");
             app.Do("click Canvas/ItemButton");
             Assert.False(Usable(Row));           // sun: five a game
-            Assert.Equal("1", Text(Row + "/Possessed"));
+            Assert.Equal("1", App.Text(Row + "/Possessed"));
             app.Do("click Canvas/ItemPanel/CloseButton", "swipe right", "swipe left", "click Canvas/ItemButton");
             Assert.False(Usable(Row));
             Assert.True(Usable(Row + "#2"));     // time marker: a later turn, no item yet
@@ -319,30 +319,21 @@ public class PlayTests
     static void Use(App app, string row, string name)
     {
         app.Do("click Canvas/ItemButton");
-        Assert.Equal(name, Text(row + "/Name"));
+        Assert.Equal(name, App.Text(row + "/Name"));
         app.Do("click " + row, "click " + UseButton, "wait 2");
         Assert.False(Commands.Find("Canvas/ItemPanel").activeSelf);
     }
 
     static bool Usable(string path) { return Commands.Find(path).GetComponent<Button>().interactable; }
 
-    static string Text(string path) { return Commands.Find(path).GetComponent<Text>().text; }
-
     static SaveGroup Saved() { return JsonUtility.FromJson<SaveGroup>(PlayerPrefs.GetString("Save")); }
-
-    static string Piece(NumberController n)
-    {
-        if (n == null) return ".";
-        string piece = (n.PlayerSide == NumberController.PLAYER_SIDE.PLAYER ? "P" : "E") + n.GetBaseNumber();
-        return n.GetPlusNumber() == 0 ? piece : piece + "+" + n.GetPlusNumber();
-    }
 
     // The board as `show` prints it, the top row first, one space between squares; `leave` shows as empty.
     static string[] Rows(NumberController leave = null)
     {
         SquareController[,] squares = App.Find<GameMaster>().GetSquares();
         return Enumerable.Range(0, 5).Reverse().Select(y => string.Join(" ", Enumerable.Range(0, 5)
-            .Select(x => squares[x, y].GetNumber() == leave ? "." : Piece(squares[x, y].GetNumber())))).ToArray();
+            .Select(x => squares[x, y].GetNumber() == leave ? "." : Commands.Piece(squares[x, y].GetNumber())))).ToArray();
     }
 
     // A saved game of the day's first turn: rows from the top as `show` prints them, and the piece waiting.

@@ -7,8 +7,6 @@ public class TitleTests
 {
     const string Format = "yyyy/MM/dd HH:mm:ss";
 
-    static bool Active(string path) { return Commands.Find(path).activeInHierarchy; }
-    static string Text(string path) { return Commands.Find(path).GetComponent<Text>().text; }
     static string Picture(string path) { return Commands.Find(path).GetComponent<Image>().sprite.name; }
 
     // The title's picture of a background, by day or by night as the clock says now.
@@ -49,21 +47,21 @@ public class TitleTests
         {
             PlayerPrefs.SetInt("Tutorial", 1);
             app.Boot();
-            Assert.True(Active("Canvas/CalendarPanel/Day1/ItemBack/GetImage"));
-            Assert.False(Active("Canvas/CalendarPanel/Day2/ItemBack/GetImage"));
-            Assert.Equal("Login Bonus\nCoin x 100\n was gotten.", Text("Canvas/BonusPanel/BonusText"));
+            Assert.True(App.Active("Canvas/CalendarPanel/Day1/ItemBack/GetImage"));
+            Assert.False(App.Active("Canvas/CalendarPanel/Day2/ItemBack/GetImage"));
+            Assert.Equal("Login Bonus\nCoin x 100\n was gotten.", App.Text("Canvas/BonusPanel/BonusText"));
             WarehouseItem day1 = Assert.Single(new WarehouseController().items);
             Assert.Equal(((int)WarehouseItem.ITEM_TYPE.COIN, 100), (day1.type, day1.count));
 
             app.Restart();
-            Assert.False(Active("Canvas/CalendarPanel"));
-            Assert.False(Active("Canvas/BonusPanel"));
+            Assert.False(App.Active("Canvas/CalendarPanel"));
+            Assert.False(App.Active("Canvas/BonusPanel"));
             Assert.Single(new WarehouseController().items);
 
             NextDay();
             app.Restart();
-            Assert.True(Active("Canvas/CalendarPanel/Day2/ItemBack/GetImage"));
-            Assert.Equal("Login Bonus\nSun marker x 1\n was gotten.", Text("Canvas/BonusPanel/BonusText"));
+            Assert.True(App.Active("Canvas/CalendarPanel/Day2/ItemBack/GetImage"));
+            Assert.Equal("Login Bonus\nSun marker x 1\n was gotten.", App.Text("Canvas/BonusPanel/BonusText"));
             Assert.Equal(2, new WarehouseController().items.Count);
             WarehouseItem day2 = new WarehouseController().items[1];
             Assert.Equal(((int)WarehouseItem.ITEM_TYPE.ITEM, 0, 1), (day2.type, day2.itemId, day2.count));
@@ -81,25 +79,25 @@ public class TitleTests
             app.Boot();
             app.Do("click Canvas/MailButton");
             string row = "Canvas/MailPanel/MailArea/MailRow(Clone)";
-            Assert.Equal("Sword marker x 3", Text(row + "/ItemNameText"));
-            Assert.Equal("3", Text(row + "/ItemBG/Symbol/ItemCountText"));
-            Assert.Equal("Login Bonus at " + DateTime.Today.AddDays(-10).ToString("M/d"), Text(row + "/ItemConditionText"));
-            Assert.Equal("20 days remaining", Text(row + "/LimitTimeText"));
-            Assert.Equal("Coin x 100", Text(row + "#2/ItemNameText"));
-            Assert.Equal("30 days remaining", Text(row + "#2/LimitTimeText"));
+            Assert.Equal("Sword marker x 3", App.Text(row + "/ItemNameText"));
+            Assert.Equal("3", App.Text(row + "/ItemBG/Symbol/ItemCountText"));
+            Assert.Equal("Login Bonus at " + DateTime.Today.AddDays(-10).ToString("M/d"), App.Text(row + "/ItemConditionText"));
+            Assert.Equal("20 days remaining", App.Text(row + "/LimitTimeText"));
+            Assert.Equal("Coin x 100", App.Text(row + "#2/ItemNameText"));
+            Assert.Equal("30 days remaining", App.Text(row + "#2/LimitTimeText"));
             Assert.Null(Commands.Find(row + "#3"));
 
             app.Do("click " + row + "/Button");
             Assert.Equal(3, ItemCount(2));
-            Assert.Equal("Coin x 100", Text(row + "/ItemNameText"));
+            Assert.Equal("Coin x 100", App.Text(row + "/ItemNameText"));
             Assert.Null(Commands.Find(row + "#2"));
             Assert.Equal(0, PlayerPrefs.GetInt("Coin"));
 
             app.Do("click Canvas/MailPanel/AllGetButton");
             Assert.Equal(100, PlayerPrefs.GetInt("Coin"));
-            Assert.Equal("100", Text("Canvas/Header/CoinCount"));
+            Assert.Equal("100", App.Text("Canvas/Header/CoinCount"));
             Assert.Null(Commands.Find(row));
-            Assert.False(Active("Canvas/MailButton/MailIcon"));
+            Assert.False(App.Active("Canvas/MailButton/MailIcon"));
             Assert.Equal(0, ItemCount(3));
 
             app.Restart();
@@ -118,32 +116,32 @@ public class TitleTests
             app.Boot();
             string item = "Canvas/ShopPanel/Contents/BackGroundItem(Clone)";
             app.Do("click Canvas/ShopButton", "click " + item + "#2", "click Canvas/ShopPanel/PurchasePanel/BuyButton");
-            Assert.Equal("Purchase is completed.", Text("Canvas/ShopPanel/CompletePanel/CompleteMessage"));
+            Assert.Equal("Purchase is completed.", App.Text("Canvas/ShopPanel/CompletePanel/CompleteMessage"));
             Assert.Equal(500, PlayerPrefs.GetInt("Coin"));
             Assert.Equal(1, ItemCount(1001));
             Assert.Equal(1001, PlayerPrefs.GetInt("BackGround"));
             Assert.Equal(TitlePicture(1), Picture("Canvas/BackGround"));
             app.Do("wait 1");
-            Assert.True(Active(item + "#2/UseText"));
-            Assert.True(Active(item + "#2/Selected"));
-            Assert.False(Active(item + "/Selected"));
-            Assert.Equal("500", Text("Canvas/ShopPanel/CoinCount"));
+            Assert.True(App.Active(item + "#2/UseText"));
+            Assert.True(App.Active(item + "#2/Selected"));
+            Assert.False(App.Active(item + "/Selected"));
+            Assert.Equal("500", App.Text("Canvas/ShopPanel/CoinCount"));
 
             app.Do("click " + item + "#3", "click Canvas/ShopPanel/PurchasePanel/BuyButton");
-            Assert.Equal("Coin is not enough.", Text("Canvas/ShopPanel/CompletePanel/CompleteMessage"));
+            Assert.Equal("Coin is not enough.", App.Text("Canvas/ShopPanel/CompletePanel/CompleteMessage"));
             Assert.Equal(500, PlayerPrefs.GetInt("Coin"));
             Assert.Equal(0, ItemCount(1002));
             Assert.Equal(1001, PlayerPrefs.GetInt("BackGround"));
             Assert.Equal(TitlePicture(1), Picture("Canvas/BackGround"));
             app.Do("wait 1");
-            Assert.True(Active(item + "#3/PriceArea"));
-            Assert.True(Active(item + "#2/Selected"));
+            Assert.True(App.Active(item + "#3/PriceArea"));
+            Assert.True(App.Active(item + "#2/Selected"));
 
             app.Do("click " + item);
             Assert.Equal(1000, PlayerPrefs.GetInt("BackGround"));
             Assert.Equal(TitlePicture(0), Picture("Canvas/BackGround"));
-            Assert.True(Active(item + "/Selected"));
-            Assert.False(Active(item + "#2/Selected"));
+            Assert.True(App.Active(item + "/Selected"));
+            Assert.False(App.Active(item + "#2/Selected"));
             Assert.Equal(500, PlayerPrefs.GetInt("Coin"));
         }
     }
@@ -182,11 +180,11 @@ public class TitleTests
             PlayerPrefs.SetInt("Tutorial", 1);
             PlayerPrefs.SetInt("Coin", 250);
             app.Boot();
-            Assert.Equal("250", Text("Canvas/Header/CoinCount"));
+            Assert.Equal("250", App.Text("Canvas/Header/CoinCount"));
 
             app.Do("click Canvas/Header/CoinPlusButton");
             Assert.Equal(1250, PlayerPrefs.GetInt("Coin"));
-            Assert.Equal("1250", Text("Canvas/Header/CoinCount"));
+            Assert.Equal("1250", App.Text("Canvas/Header/CoinCount"));
         }
     }
 
@@ -197,23 +195,23 @@ public class TitleTests
         {
             PlayerPrefs.SetInt("Tutorial", 1);
             app.Boot();
-            Assert.True(Active("Canvas/Treasure/Chest"));
+            Assert.True(App.Active("Canvas/Treasure/Chest"));
             app.Do("click Canvas/Treasure/Chest", "click Canvas/Treasure/OpenTreasurePanel/WatchButton", "wait 1");
             Assert.Equal(100, PlayerPrefs.GetInt("Coin"));
-            Assert.Equal("100", Text("Canvas/Header/CoinCount"));
-            Assert.False(Active("Canvas/Treasure/OpenTreasurePanel"));
-            Assert.False(Active("Canvas/Treasure/Chest"));
+            Assert.Equal("100", App.Text("Canvas/Header/CoinCount"));
+            Assert.False(App.Active("Canvas/Treasure/OpenTreasurePanel"));
+            Assert.False(App.Active("Canvas/Treasure/Chest"));
 
             app.Restart();
-            Assert.False(Active("Canvas/Treasure/Chest"));
+            Assert.False(App.Active("Canvas/Treasure/Chest"));
 
             PlayerPrefs.SetString("MovieTime", (TimeUtil.GetUnixTime(DateTime.Now) - 3600).ToString());
             app.Restart();
-            Assert.True(Active("Canvas/Treasure/Chest"));
+            Assert.True(App.Active("Canvas/Treasure/Chest"));
             app.Do("click Canvas/Treasure/Chest", "click Canvas/Treasure/OpenTreasurePanel/CloseButton", "wait 1");
             Assert.Equal(100, PlayerPrefs.GetInt("Coin"));
-            Assert.False(Active("Canvas/Treasure/OpenTreasurePanel"));
-            Assert.False(Active("Canvas/Treasure/Chest"));
+            Assert.False(App.Active("Canvas/Treasure/OpenTreasurePanel"));
+            Assert.False(App.Active("Canvas/Treasure/Chest"));
         }
     }
 
