@@ -69,7 +69,8 @@ namespace UnityEngine
             Time.deltaTime = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
             Time.time += Time.deltaTime;
             Input.NextFrame();
-            foreach (MonoBehaviour mb in Behaviours(objects))
+            List<MonoBehaviour> scripts = Behaviours(objects);
+            foreach (MonoBehaviour mb in scripts)
             {
                 if (!mb.destroyed && mb.awoken && !mb.started && mb.isActiveAndEnabled)
                 {
@@ -77,7 +78,7 @@ namespace UnityEngine
                     Call(mb, "Start");
                 }
             }
-            foreach (MonoBehaviour mb in Behaviours(objects))
+            foreach (MonoBehaviour mb in scripts)
             {
                 if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) Call(mb, "Update");
             }
