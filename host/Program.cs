@@ -47,6 +47,7 @@ public static class Commands
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
         string argument = words.Length > 1 ? words[1].Trim() : string.Empty;
+        Engine.StartPending();
         switch (words[0])
         {
             case "swipe":

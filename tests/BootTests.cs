@@ -17,8 +17,9 @@ public class BootTests
             app.Restart();
             Assert.Equal("title", app.Scene);
 
-            app.Do("click Canvas/StartButton", "wait 1");
+            app.Do("click Canvas/StartButton", "show");
             Assert.Equal("main", app.Scene);
+            Assert.Contains("board:", app.Output());
             Assert.True(PlayerPrefs.HasKey("Save"));
             app.Restart();
             Assert.Equal("main", app.Scene);

@@ -133,7 +133,7 @@ public class TitleTests
             Assert.Equal(0, ItemCount(1002));
             Assert.Equal(1001, PlayerPrefs.GetInt("BackGround"));
             Assert.Equal(TitlePicture(1), Picture("Canvas/BackGround"));
-            app.Do("wait 1");
+            app.Do("click Canvas/Header/CoinPlusButton");
             Assert.True(App.Active(item + "#3/PriceArea"));
             Assert.True(App.Active(item + "#2/Selected"));
 
@@ -142,7 +142,7 @@ public class TitleTests
             Assert.Equal(TitlePicture(0), Picture("Canvas/BackGround"));
             Assert.True(App.Active(item + "/Selected"));
             Assert.False(App.Active(item + "#2/Selected"));
-            Assert.Equal(500, PlayerPrefs.GetInt("Coin"));
+            Assert.Equal(1500, PlayerPrefs.GetInt("Coin"));
         }
     }
 

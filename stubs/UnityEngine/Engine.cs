@@ -69,15 +69,7 @@ namespace UnityEngine
             Time.deltaTime = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
             Time.time += Time.deltaTime;
             Input.NextFrame();
-            List<MonoBehaviour> scripts = Behaviours(objects);
-            foreach (MonoBehaviour mb in scripts)
-            {
-                if (!mb.destroyed && mb.awoken && !mb.started && mb.isActiveAndEnabled)
-                {
-                    mb.started = true;
-                    Call(mb, "Start");
-                }
-            }
+            List<MonoBehaviour> scripts = StartPending();
             foreach (MonoBehaviour mb in scripts)
             {
                 if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) Call(mb, "Update");
@@ -92,6 +84,24 @@ namespace UnityEngine
                 LoadNow(next.scene);
                 if (next.operation != null) next.operation.isDone = true;
             }
+        }
+
+        /// <summary>
+        /// The Start calls of the scripts new since the last frame, which the engine makes before any
+        /// input or drawing of a frame; gives back every script in execution order.
+        /// </summary>
+        public static List<MonoBehaviour> StartPending()
+        {
+            List<MonoBehaviour> scripts = Behaviours(objects);
+            foreach (MonoBehaviour mb in scripts)
+            {
+                if (!mb.destroyed && mb.awoken && !mb.started && mb.isActiveAndEnabled)
+                {
+                    mb.started = true;
+                    Call(mb, "Start");
+                }
+            }
+            return scripts;
         }
 
         public static void SendApplicationPause(bool pause)
