@@ -43,8 +43,8 @@ public class GameItemMaster : MonoBehaviour {
     /// </summary>
     public void UseItem(Item i){
 		item = i;
-		// The effect runs 0.5 seconds later, after the count has already been updated.
-		StartCoroutine(ItemEffectExecute());
+		// The effect of this item runs 0.5 seconds later, after the count has already been updated.
+		StartCoroutine(ItemEffectExecute(i));
         useItem = true;
 		ItemsUseCount result = itemsUseCounts.Find(c => c.itemId == i.id);
 		if (result != null) {
@@ -120,7 +120,7 @@ public class GameItemMaster : MonoBehaviour {
         return useLevelUp;
     }
 
-    private IEnumerator ItemEffectExecute(){
+    private IEnumerator ItemEffectExecute(Item item){
 		yield return new WaitForSeconds (0.5f);
 		switch(item.itemEffect){
 		case Item.ITEM_EFFECT.TURN_BACK:

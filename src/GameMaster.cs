@@ -221,10 +221,10 @@ public class GameMaster : MonoBehaviour
         if (PlayerPrefs.HasKey("Save"))
         {
             // Update does nothing while isPlaying is false, so no swipe can reach the board while
-            // it is rebuilt.
+            // it is rebuilt. A board with no move left stays stopped, as CreateAll's Finish left it.
             isPlaying = false;
             CreateAll();
-            isPlaying = true;
+            isPlaying = JudgeMovable();
         }
         else
         {
@@ -555,10 +555,11 @@ public class GameMaster : MonoBehaviour
 
         }
 
-        // With no empty square on that edge, the number stays in the next area and is not added to
-        // the board list.
+        // With no empty square on that edge, the number is dropped and is not added to the board
+        // list; TurnEnd's CreateNumber then fills the next area anew.
         if (arr.Length == 0)
         {
+            Destroy(nc.gameObject);
             return;
         }
 
@@ -673,7 +674,10 @@ public class GameMaster : MonoBehaviour
                                 //格納場所に数字がある場合は比較して移動判定
                                 if (check.GetNumber())
                                 {
-                                    if (tmp.GetNumber().GetNumber() == check.GetNumber().GetNumber()
+                                    // Only allies merge; LevelUp refuses an enemy, so two equal
+                                    // enemies at night are no move.
+                                    if (side == NumberController.PLAYER_SIDE.PLAYER
+                                        && tmp.GetNumber().GetNumber() == check.GetNumber().GetNumber()
                                         && tmp.GetNumber().GetNumber() < tmp.GetNumber().GetSprites().Length)
                                     {
                                         return true;
@@ -1558,7 +1562,8 @@ public class GameMaster : MonoBehaviour
         Initialize();
         CreateAll(count);
         SaveGroup sg = LoadGroupData();
-        for (int i = 0; i < count; i++)
+        // Like the load, this stops at the oldest snapshot, which is kept as the state now shown.
+        for (int i = 0; i < count && sg.saves.Count > 1; i++)
         {
             sg.saves.RemoveAt(sg.saves.Count - 1);
         }
@@ -1784,7 +1789,7 @@ public class GameMaster : MonoBehaviour
     public void CreatePlayerOnSquare(int num, SquareController onSc)
     {
         DestroyNumber(onSc.GetNumber());
-        CreatePlayer(num, 0, onSc, false);
+        CreatePlayer(num, 0, onSc, true);
     }
 
     /// <summary>
@@ -1847,7 +1852,7 @@ public class GameMaster : MonoBehaviour
 
     public virtual void MinusNightCount(int m)
     {
-        // Shortens the remaining day. JudgeMode runs without updating the display, so the display
+        // Lengthens the day by m turns. JudgeMode runs without updating the display, so the display
         // uses the delayed update below.
         nightCountTimer -= m;
         StartCoroutine(MinusNightCountDisp());

@@ -70,13 +70,13 @@ public class MovieRewardController : MonoBehaviour
         {
             FindObjectOfType<BgmController>().playMusic();
         }
-        // isLoading is cleared only on a reward; a close or failure without one leaves it set, so
-        // later PlayMovie calls return early until a timeout clears it.
+        // isLoading is cleared on every close, with a reward or without one, so a later PlayMovie
+        // can play again.
+        isLoading = false;
         if (isFinished)
         {
             rewardExecute();
             isFinished = false;
-            isLoading = false;
             // Clearing the delegate means each reward needs a new rewardExecute set before the
             // next PlayMovie.
             rewardExecute = null;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 public class TitleController : MonoBehaviour {
@@ -64,7 +65,7 @@ public class TitleController : MonoBehaviour {
 		if (PlayerPrefs.HasKey ("Tutorial")) {
 			// With no saved last login, a fixed past date is used, so the first login after the
 			// tutorial always counts as a new day.
-			DateTime last_login = DateTime.ParseExact(PlayerPrefs.GetString("LastLogin" , "2018/01/01 00:00:00"), "yyyy/MM/dd HH:mm:ss" , null);
+			DateTime last_login = DateTime.ParseExact(PlayerPrefs.GetString("LastLogin" , "2018/01/01 00:00:00"), "yyyy/MM/dd HH:mm:ss" , CultureInfo.InvariantCulture);
 			lbc = new LoginBonusController ();
 
 			today = DateTime.Today;
@@ -82,7 +83,7 @@ public class TitleController : MonoBehaviour {
 
 			// Saved as today's midnight, not the current time, so relaunching the same day
 			// compares equal and grants nothing.
-			PlayerPrefs.SetString ("LastLogin" , today.ToString("yyyy/MM/dd HH:mm:ss"));
+			PlayerPrefs.SetString ("LastLogin" , today.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture));
 		}
 
 		bgm = FindObjectOfType<BgmController> ();

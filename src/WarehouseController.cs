@@ -147,7 +147,7 @@ public class WarehouseController {
 	}
 
 	public void BringToInventry(int id , InventoryController inventory, CoinMaster cm) {
-		int num = 0;
+		int num = -1;
 		for (int i = 0; i < items.Count; i++) {
 			if (items[i].id == id) {
 				num = i;
@@ -162,9 +162,10 @@ public class WarehouseController {
 			}
 		}
 
-		// Removal happens after the loop; if no id matches, num stays 0 and the first item is
-		// removed.
-		items.RemoveAt (num);
+		// Removal happens after the loop, and only of the item that was delivered.
+		if (num >= 0) {
+			items.RemoveAt (num);
+		}
 
 		SaveWarehouse ();
 	}

@@ -18,6 +18,7 @@ public sealed class App : IDisposable
 {
     readonly TextWriter console = Console.Out;
     readonly CultureInfo culture = CultureInfo.CurrentUICulture;
+    readonly CultureInfo region = CultureInfo.CurrentCulture;
     readonly string folder = Directory.CreateTempSubdirectory("game-test").FullName;
     readonly StringWriter output = new StringWriter();
 
@@ -88,6 +89,7 @@ public sealed class App : IDisposable
     {
         Console.SetOut(console);
         CultureInfo.CurrentUICulture = culture;
+        CultureInfo.CurrentCulture = region;
         Directory.Delete(folder, true);
     }
 }

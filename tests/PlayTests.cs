@@ -105,6 +105,15 @@ public class PlayTests
             Assert.Equal(4, PlayerPrefs.GetInt("MaxPlayerLevel"));
             Assert.Equal(5, PlayerPrefs.GetInt("MaxEnemyLevel"));
             Assert.False(PlayerPrefs.HasKey("Save"));
+
+            // At night equal enemies cannot merge, so a full board where only they meet ends the game.
+            string allies = "P9 P9 P9 P9 P9";
+            save = Board("P1", allies, allies, allies, allies, "E2 E2 P9 P9 P9");
+            save.mode = (int)GameMaster.MODE.NIGHT;
+            Keep(save);
+            app.Restart();
+            app.Do("wait 1");
+            Assert.True(App.Find<GameMaster>().finishPanel.activeSelf);
         }
     }
 
@@ -226,6 +235,15 @@ public class PlayTests
             Assert.Equal(3, gm.GetTurnCount());
             Assert.Equal("P3", Commands.Piece(gm.nextArea.GetNumber()));
             Assert.Equal(new[] { 1, 0, 0, 0 }, new[] { 2, 0, 3, 1 }.Select(id => items.inventory.GetItemCount(items.GetItem(id))));
+
+            // With one saved state, the time marker rebuilds that state and keeps it for the next start.
+            Keep(save);
+            items.inventory.IncreaseItem(items.GetItem(1), 1);
+            app.Restart();
+            before = Rows();
+            Use(app, Row + "#2", "Time marker");
+            app.Restart();
+            Assert.Equal(before, Rows());
         }
     }
 

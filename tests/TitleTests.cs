@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -27,15 +28,16 @@ public class TitleTests
         return im.inventory.GetItemCount(im.GetItem(itemId));
     }
 
-    // What was saved today is moved one day back, as if the program now ran on the next day.
+    // What was saved today is moved one day back, as if the program now ran on the next day. The last
+    // login is kept in invariant dates, the calendar in the phone's.
     static void NextDay()
     {
-        Func<string, string> back = date => DateTime.ParseExact(date, Format, null).AddDays(-1).ToString(Format);
-        PlayerPrefs.SetString("LastLogin", back(PlayerPrefs.GetString("LastLogin")));
+        Func<string, IFormatProvider, string> back = (date, dates) => DateTime.ParseExact(date, Format, dates).AddDays(-1).ToString(Format, dates);
+        PlayerPrefs.SetString("LastLogin", back(PlayerPrefs.GetString("LastLogin"), CultureInfo.InvariantCulture));
         LoginBonus card = new LoginBonusController().loginBonus;
         foreach (LoginBonusItem day in card.itemList)
         {
-            if (day.dateOfAcquisition != string.Empty) day.dateOfAcquisition = back(day.dateOfAcquisition);
+            if (day.dateOfAcquisition != string.Empty) day.dateOfAcquisition = back(day.dateOfAcquisition, null);
         }
         PlayerPrefs.SetString("LoginBonus", JsonUtility.ToJson(card));
     }
@@ -65,6 +67,18 @@ public class TitleTests
             Assert.Equal(2, new WarehouseController().items.Count);
             WarehouseItem day2 = new WarehouseController().items[1];
             Assert.Equal(((int)WarehouseItem.ITEM_TYPE.ITEM, 0, 1), (day2.type, day2.itemId, day2.count));
+        }
+
+        // Where the phone's dates are not Gregorian (Saudi Arabia): day one, then day two the next day.
+        using (App app = new App())
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
+            PlayerPrefs.SetInt("Tutorial", 1);
+            app.Boot();
+            Assert.Single(new WarehouseController().items);
+            NextDay();
+            app.Restart();
+            Assert.Equal(2, new WarehouseController().items.Count);
         }
     }
 
@@ -212,6 +226,17 @@ public class TitleTests
             Assert.Equal(100, PlayerPrefs.GetInt("Coin"));
             Assert.False(App.Active("Canvas/Treasure/OpenTreasurePanel"));
             Assert.False(App.Active("Canvas/Treasure/Chest"));
+
+            // A movie closed before its end gives nothing, and Watch plays it again.
+            PlayerPrefs.SetString("MovieTime", (TimeUtil.GetUnixTime(DateTime.Now) - 3600).ToString());
+            app.Restart();
+            Action played = GoogleMobileAdManager.AdMovieRewardPlayingEvent;
+            GoogleMobileAdManager.AdMovieRewardPlayingEvent = null;
+            app.Do("click Canvas/Treasure/Chest", "click Canvas/Treasure/OpenTreasurePanel/WatchButton", "wait 1");
+            Assert.Equal(100, PlayerPrefs.GetInt("Coin"));
+            GoogleMobileAdManager.AdMovieRewardPlayingEvent = played;
+            app.Do("click Canvas/Treasure/OpenTreasurePanel/WatchButton", "wait 1");
+            Assert.Equal(200, PlayerPrefs.GetInt("Coin"));
         }
     }
 
