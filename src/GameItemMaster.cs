@@ -23,7 +23,6 @@ public class ItemsUseCount
 public class GameItemMaster : MonoBehaviour {
 
 	GameMaster gm;
-	private Item item;
     private bool useItem;
     private bool useLevelUp;
 	private float destroyTime = 3f;
@@ -42,7 +41,6 @@ public class GameItemMaster : MonoBehaviour {
     /// Marks an item as used this turn and adds one to its use count.
     /// </summary>
     public void UseItem(Item i){
-		item = i;
 		// The effect of this item runs 0.5 seconds later, after the count has already been updated.
 		StartCoroutine(ItemEffectExecute(i));
         useItem = true;
