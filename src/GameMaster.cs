@@ -1407,8 +1407,7 @@ public class GameMaster : MonoBehaviour
     /// <returns></returns>
     public List<NumberController> GetNumbers(NumberController.PLAYER_SIDE side)
     {
-        List<NumberController> ret = numbersOnBoard.FindAll(c => c.PlayerSide == side);
-        return ret;
+        return numbersOnBoard.FindAll(c => c.PlayerSide == side);
     }
     /// <summary>
     /// ターン数を取得
@@ -1575,18 +1574,6 @@ public class GameMaster : MonoBehaviour
     protected void Initialize()
     {
         score = 0; isHighScore = false;
-        int highscore;
-        // score and isHighScore were just cleared, so the high score is always read from the
-        // stored value.
-        if (isHighScore)
-        {
-            highscore = score;
-        }
-        else
-        {
-            highscore = PlayerPrefs.GetInt("HighScore", 0);
-        }
-
         playTime = 0;
         // Squares are emptied before the objects are destroyed, so no square keeps a reference to
         // a destroyed number.

@@ -52,7 +52,7 @@ public class InitializeMaster : MonoBehaviour
         AsyncOperation async = SceneManager.LoadSceneAsync(sceneName);
 
         // Loading overlay shown while the next scene loads.
-        GameObject loading = Instantiate(loadingObj) as GameObject;
+        Instantiate(loadingObj);
 
         async.allowSceneActivation = false;
         yield return new WaitForSeconds(0.5f);

@@ -43,7 +43,7 @@ public class LoadScene : MonoBehaviour
         }
         else
         {
-            GameObject loading = Instantiate(loadingObj) as GameObject;
+            Instantiate(loadingObj);
 
             // async.isDoneでロードが完了したか取得できるので
             // allowSceneActivationをfalseにしてシーンのロードが完了しても遷移しないようにしておいて

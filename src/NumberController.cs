@@ -266,8 +266,7 @@ public class NumberController : MonoBehaviour
     /// </summary>
     public Sprite[] GetNowSprite()
     {
-        Sprite[] spr = { sr.sprite, null };
-        return spr;
+        return new Sprite[] { sr.sprite, null };
     }
 
     public Sprite[] GetSprites()

@@ -8,7 +8,7 @@ public class TutorialParam {
 	{
 		// Sections run in this order; each layout section is followed by a flick section and then
 		// a message-only section showing the result.
-		TutorialMessage[] tm = 
+		tutorialParams =
 			new TutorialMessage[] {
 				new TutorialMessage (
 					"チュートリアル" , 
@@ -133,7 +133,5 @@ public class TutorialParam {
 					"That concludes the tutorial. \nWell then let's do it right away"
 				)
 			};
-
-		tutorialParams = tm;
 	}
 }
