@@ -120,7 +120,7 @@ public class TitleController : MonoBehaviour {
 		for (int i = 0; i < 7; i++) {
 			GameObject itemImage = days[i].transform.Find("ItemBack").transform.Find("ItemImage").gameObject;
 
-			if (lbc.loginBonus.itemList [i].type == 2) {
+			if (lbc.loginBonus.itemList [i].type == (int)LoginBonusItem.BONUS_TYPE.COIN) {
 				RectTransform rt = itemImage.GetComponent<RectTransform>();
 				// Coin slots are forced square, using the height for both sides.
 				rt.sizeDelta = new Vector2(rt.sizeDelta.y, rt.sizeDelta.y);
