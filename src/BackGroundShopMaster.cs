@@ -73,14 +73,14 @@ public class BackGroundShopMaster : MonoBehaviour {
 
 		//アイテムボタンの作成
 		foreach (Item i in im.GetItemList(Item.ITEM_TYPE.BACKGROUND)) {
-			GameObject item = Instantiate (itemButton);
-			item.transform.SetParent (useItemContents.transform,false);
+			GameObject button = Instantiate (itemButton);
+			button.transform.SetParent (useItemContents.transform,false);
 
 			//アイテムボタンにアイテムをセットする
-			item.GetComponent<BackGroundItemButton>().SetItem(i,inventory.GetItemCount(i));
+			button.GetComponent<BackGroundItemButton>().SetItem(i,inventory.GetItemCount(i));
 
 
-			itemList.Add(item.GetComponent<BackGroundItemButton>());
+			itemList.Add(button.GetComponent<BackGroundItemButton>());
 		}
 
 	}

@@ -339,12 +339,12 @@ public class GameMaster : MonoBehaviour
             {
 
 
-                Vector2 txt = tapPos - clickStartPos;
+                Vector2 delta = tapPos - clickStartPos;
                 // The axis with the larger change wins. A tie counts as vertical.
-                if (Mathf.Abs(txt.x) > Mathf.Abs(txt.y))
+                if (Mathf.Abs(delta.x) > Mathf.Abs(delta.y))
                 {
                     //横に移動した
-                    if (txt.x > 0)
+                    if (delta.x > 0)
                     {
                         //右に移動した
                         direct = DIRECT.RIGHT;
@@ -358,7 +358,7 @@ public class GameMaster : MonoBehaviour
                 else
                 {
                     //縦に移動した                
-                    if (txt.y > 0)
+                    if (delta.y > 0)
                     {
                         //上に移動した
                         direct = DIRECT.UP;
@@ -600,61 +600,61 @@ public class GameMaster : MonoBehaviour
         // is checked.
         for (int i = 0; i < 4; i++)
         {
-            int c = 0, d = 0; int a = 1, b = 1;
+            int sX = 0, sY = 0; int xM = 1, yM = 1;
             switch (i)
             {
 
                 case 0://左
-                    c = 0;
-                    a = 1;
-                    d = 0;
-                    b = 1;
+                    sX = 0;
+                    xM = 1;
+                    sY = 0;
+                    yM = 1;
                     break;
                 case 1://右
-                    c = 0;
-                    a = 1;
-                    d = colCount - 1;
-                    b = -1;
+                    sX = 0;
+                    xM = 1;
+                    sY = colCount - 1;
+                    yM = -1;
                     break;
                 case 2://上
-                    c = 0;
-                    a = 1;
-                    d = 0;
-                    b = 1;
+                    sX = 0;
+                    xM = 1;
+                    sY = 0;
+                    yM = 1;
                     break;
                 case 3://下
-                    c = colCount - 1;
-                    a = -1;
-                    d = 0;
-                    b = 1;
+                    sX = colCount - 1;
+                    xM = -1;
+                    sY = 0;
+                    yM = 1;
                     break;
 
             }
-            // e indexes the second array dimension and t the first. The first cell along the
-            // checked axis is skipped because it has no neighbour on that side.
-            for (int e = d; e < colCount && e >= 0; e += b)
+            // The first cell along the checked axis is skipped because it has no neighbour on that
+            // side.
+            for (int y = sY; y < colCount && y >= 0; y += yM)
             {
-                for (int t = c; t < colCount && t >= 0; t += a)
+                for (int x = sX; x < colCount && x >= 0; x += xM)
                 {
-                    if (squares[t, e].GetNumber())
+                    if (squares[x, y].GetNumber())
                     {
-                        SquareController tmp = squares[t, e];
+                        SquareController tmp = squares[x, y];
                         SquareController check;
                         if (i <= 1)
                         {
-                            if (e == d)
+                            if (y == sY)
                             {
                                 continue;
                             }
-                            check = squares[t, e - b];
+                            check = squares[x, y - yM];
                         }
                         else
                         {
-                            if (t == c)
+                            if (x == sX)
                             {
                                 continue;
                             }
-                            check = squares[t - a, e];
+                            check = squares[x - xM, y];
                         }
 
                         //移動可能な座標を特定
@@ -761,27 +761,27 @@ public class GameMaster : MonoBehaviour
             nc.IsMovable = false;
             nc.MoveToSc = null;
         }
-        for (int a = sY; a < colCount && a >= 0; a += yM)
+        for (int y = sY; y < colCount && y >= 0; y += yM)
         {
-            for (int b = sX; b < colCount && b >= 0; b += xM)
+            for (int x = sX; x < colCount && x >= 0; x += xM)
             {
-                SquareController tmp = squares[b, a];
+                SquareController tmp = squares[x, y];
                 SquareController check;
                 if (direct == DIRECT.UP || direct == DIRECT.DOWN)
                 {
-                    if (a == sY)
+                    if (y == sY)
                     {
                         continue;
                     }
-                    check = squares[b, a - yM];
+                    check = squares[x, y - yM];
                 }
                 else
                 {
-                    if (b == sX)
+                    if (x == sX)
                     {
                         continue;
                     }
-                    check = squares[b - xM, a];
+                    check = squares[x - xM, y];
 
                 }
                 // IsMoved keeps a number from being handled twice when it shows up in a later cell
@@ -909,13 +909,13 @@ public class GameMaster : MonoBehaviour
                 // committed here.
                 if (direct == DIRECT.UP || direct == DIRECT.DOWN)
                 {
-                    if (a == eX2 && tmp.GetNumber() && tmp.GetNumber().IsMovable == true)
+                    if (y == eX2 && tmp.GetNumber() && tmp.GetNumber().IsMovable == true)
                     {
                         tmp.GetNumber().MoveToSc.SetNumber(tmp.GetNumber());
                         tmp.SetNumber(null);
                     }
                 }
-                else if (b == eX && tmp.GetNumber() && tmp.GetNumber().IsMovable == true)
+                else if (x == eX && tmp.GetNumber() && tmp.GetNumber().IsMovable == true)
                 {
                     tmp.GetNumber().MoveToSc.SetNumber(tmp.GetNumber());
                     tmp.SetNumber(null);

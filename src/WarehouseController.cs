@@ -100,8 +100,8 @@ public class WarehouseController {
 		var w = new Warehouse ();
 		w.warehouseItems = items;
 
-		string inventryJson = JsonUtility.ToJson (w);
-		PlayerPrefs.SetString ("Warehouse", inventryJson);
+		string warehouseJson = JsonUtility.ToJson (w);
+		PlayerPrefs.SetString ("Warehouse", warehouseJson);
 	}
 
 	Warehouse LoadWarehouse()
